@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class CoinGrab : MonoBehaviour
+{
+    public float magnetism;
+    public int score = 1;
+    private Transform target;
+    private AudioSource source;
+    public CoinGrab[] nearbyCollectedCoins;
+
+    private void Awake()
+    {
+        source = GetComponent<AudioSource>();
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.tag == "Player")
+        {
+            Magnetize(collision.transform);
+        }
+    }
+
+    /// <summary>
+    /// The collider is turned off first so the same coin cannot trigger and score twice before it
+    /// is destroyed.
+    /// </summary>
+    public void Magnetize(Transform t)
+    {
+        GetComponent<CircleCollider2D>().enabled = false;
+        source.Play();
+
+        target = t;
+
+        GameController.controller.OnGotCoin(score);
+
+        // The short delay lets the pickup sound start before the object is destroyed.
+        Invoke("Cleanup", 0.1f);
+    }
+
+    void Cleanup()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,294 @@
+using System.Linq;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class SlidePart
+{
+    public float spawnRarity;
+    public GameObject part;
+}
+
+[System.Serializable]
+public class Biome
+{
+    public string name;
+    public SlidePart[] parts;
+    public GameObject Entrance, Exit;
+    public GameObject background;
+    public Vector3 backgroundDistance, backgroundRotation, backgroundOffset;
+    private int segmentNumber;
+    public int minDistance, maxDistance;
+    public bool fixedSeries;
+
+    /// <summary>
+    /// Builds l pieces starting at slide.currentPos and moves both the track and background cursors
+    /// forward; both folders are removed later by CleanUp.
+    /// </summary>
+    public void GenerateSlide(int l, InfiniteSlide slide)
+    {
+        List<GameObject> gO = new List<GameObject>();
+
+        bool genFirstEnemy = false;
+
+        GameObject folder = new GameObject();
+        GameObject bgfolder = new GameObject();
+        // Backgrounds go under the slide's first child, which FixedUpdate scrolls for parallax.
+        bgfolder.transform.SetParent(slide.transform.GetChild(0));
+        bgfolder.transform.localPosition = Vector3.zero;
+        bgfolder.name = name + " Background";
+        folder.name = name + " " + segmentNumber;
+        if (!fixedSeries)
+        {
+            for (int i = 0; i < l; i++)
+            {
+                //Spawn Start
+                if (i == 0 && Entrance != null)
+                {
+                    GameObject temp = Object.Instantiate(Entrance, slide.currentPos + slide.distance, Quaternion.identity);
+                    temp.transform.SetParent(folder.transform);
+                    slide.currentPos += slide.distance;
+
+                    // Always true for i == 0; when there is a background the cursor advances two
+                    // steps here, not one.
+                    if (i % 1 == 0)
+                    {
+                        if (background != null)
+                        {
+                            GameObject back = Object.Instantiate(background, slide.backgroundPos + backgroundDistance, Quaternion.identity);
+                            back.transform.SetParent(bgfolder.transform);
+                            back.transform.eulerAngles = backgroundRotation;
+                            back.transform.position = slide.backgroundPos + backgroundOffset + Vector3.up * -backgroundOffset.z;
+                            slide.backgroundPos += backgroundDistance;
+                        }
+                        slide.backgroundPos += backgroundDistance;
+                    }
+                }
+                //Spawn Exit
+                else if (i == l - 1 && Exit != null)
+                {
+                    GameObject temp2 = Object.Instantiate(Exit, slide.currentPos + slide.distance, Quaternion.identity);
+                    temp2.transform.SetParent(folder.transform);
+                    slide.currentPos += slide.distance;
+
+                    // This branch only fires when l - 1 is even.
+                    if (i % 2 == 0)
+                    {
+                        if (background != null)
+                        {
+                            GameObject back = Object.Instantiate(background, slide.backgroundPos + backgroundDistance, Quaternion.identity);
+                            back.transform.SetParent(bgfolder.transform);
+                            back.transform.eulerAngles = backgroundRotation;
+                            back.transform.position = slide.backgroundPos + backgroundOffset + Vector3.up * -backgroundOffset.z;
+                            slide.backgroundPos += backgroundDistance;
+                        }
+                        slide.backgroundPos += backgroundDistance;
+                    }
+                }
+                else
+                {
+                    float rng = Random.Range(0f, 100f);
+
+                    // Parts are added to gO and the list is never cleared, so earlier picks in the
+                    // same call stay in the pool and weigh them more heavily.
+                    foreach (SlidePart part in parts)
+                    {
+                        if (rng > part.spawnRarity)
+                        {
+                            gO.Add(part.part);
+                        }
+                    }
+
+                    if (gO.Count > 0)
+                    {
+                        // The int Random.Range excludes its maximum, so the last item in gO is
+                        // never chosen unless it is the only one.
+                        GameObject temp3 = Object.Instantiate(gO[Random.Range(0, gO.Count - 1)], slide.currentPos + slide.distance, Quaternion.identity);
+                        temp3.transform.SetParent(folder.transform);
+                        slide.currentPos += slide.distance;
+
+                        if (i % 2 == 0)
+                        {
+                            if (background != null)
+                            {
+                                GameObject back = Object.Instantiate(background, slide.backgroundPos + backgroundDistance, Quaternion.identity);
+                                back.transform.SetParent(bgfolder.transform);
+                                back.transform.eulerAngles = backgroundRotation;
+                                back.transform.position = slide.backgroundPos + backgroundOffset + Vector3.up * -backgroundOffset.z;
+                            }
+                            slide.backgroundPos += backgroundDistance;
+                        }
+                    }
+
+                    
+
+
+
+                    // One generator is placed just past the middle: with l = 6, at i = 4.
+                    if (i > l/2 && !genFirstEnemy)
+                    {
+                        GameObject temp4 = Object.Instantiate(slide.generator, slide.currentPos, Quaternion.identity);
+                        temp4.transform.SetParent(folder.transform);
+                        genFirstEnemy = true;
+                    }
+                }
+            }
+        }
+        else
+        {
+            // Fixed series place the parts in order and wrap back to the first once the end is
+            // reached.
+            int misc = 0;
+
+            for(int i = 0; i < l; i++)
+            {
+                if(parts.Length > 0)
+                {
+                    GameObject temp3 = Object.Instantiate(parts[misc].part, slide.currentPos + slide.distance, Quaternion.identity);
+                    temp3.transform.SetParent(folder.transform);
+                    slide.currentPos += slide.distance;
+
+                    if (i % 2 == 0)
+                    {
+                        if (background != null)
+                        {
+                            GameObject back = Object.Instantiate(background, slide.backgroundPos + backgroundDistance, Quaternion.identity);
+                            back.transform.SetParent(bgfolder.transform);
+                            back.transform.eulerAngles = backgroundRotation;
+                            back.transform.position = slide.backgroundPos + backgroundDistance + backgroundOffset + Vector3.up * -backgroundOffset.z;
+                        }
+                        slide.backgroundPos += backgroundDistance;
+                    }
+                }
+
+                if (i > l / 2 && !genFirstEnemy)
+                {
+                    GameObject temp4 = Object.Instantiate(slide.generator, slide.currentPos, Quaternion.identity);
+                    temp4.transform.SetParent(folder.transform);
+                    genFirstEnemy = true;
+                }
+
+                if (misc + 1 < parts.Length)
+                {
+                    misc++;
+                }
+                else
+                {
+                    misc = 0;
+                }
+            }
+        }
+
+        // Track is removed after 120 seconds and background 60 seconds after that.
+        slide.StartCoroutine(slide.CleanUp(folder.transform, bgfolder.transform, 120));
+    }
+}
+
+public class InfiniteSlide : MonoBehaviour
+{
+    public static InfiniteSlide slide;
+
+    public Vector3 currentPos, backgroundPos, distance;
+    public float backgroundParallax;
+    public Biome[] Biomes;
+    public GameObject generator;
+    private Transform parallaxBackground;
+    public Transform moveDir;
+    public int level;
+
+    public void OnDrawGizmos()
+    {
+        Debug.DrawRay(moveDir.position, moveDir.right * 100, Color.red, .1f);
+    }
+
+    private void Awake()
+    {
+        slide = this;
+    }
+
+    void Start()
+    {
+        currentPos = distance * -1;
+        // Starts the background half a span behind the first section: three parts give zero along
+        // x and half a step up.
+        backgroundPos = -(Biomes[0].backgroundDistance * (Biomes[0].parts.Length - 3) / 2) + (Vector3.up * Biomes[0].backgroundDistance.y / 2);
+        SpawnInitialSlide();
+
+        parallaxBackground = transform.GetChild(0);
+    }
+
+    public void Awaken()
+    {
+        enabled = true;
+    }
+
+    private void FixedUpdate()
+    {
+        // Background scrolling stops whenever the player is not active.
+        if(SlidingPlayer.player.getActive())
+        {
+            parallaxBackground.position += moveDir.right * backgroundParallax * Time.deltaTime;
+            backgroundPos += moveDir.right * backgroundParallax / 1.05f * Time.deltaTime;
+        }
+    }
+
+    private void SpawnInitialSlide()
+    {
+        // level is incremented here and again inside GenerateNewSlideBiome, so play starts with
+        // level at 2.
+        GenerateNewSlideBiome(Biomes[0].parts.Length);
+        level++;
+    }
+
+    public void GenerateNewSlideBiome(int l)
+    {
+        List<Biome> possibleBiomes = new List<Biome>();
+
+        foreach(Biome biome in Biomes)
+        {
+            if (biome.minDistance <= level)
+            {
+                // A maxDistance of zero means the biome has no upper level limit.
+                if (level < biome.maxDistance || biome.maxDistance == 0)
+                {
+                    possibleBiomes.Add(biome);
+                }
+            }
+        }
+
+        if(possibleBiomes.Count > 0)
+        {
+            // Fixed series always use all their parts; other biomes are drawn again at random and
+            // given the length l.
+            Biome bRandFixed = possibleBiomes[Random.Range(0, possibleBiomes.Count)];
+
+            if(bRandFixed.fixedSeries)
+            {
+                bRandFixed.GenerateSlide(bRandFixed.parts.Length, this);
+            } else
+            {
+                possibleBiomes[Random.Range(0, possibleBiomes.Count)].GenerateSlide(l, this);
+            }
+        }
+
+        level++;
+    }
+
+    /// <summary>
+    /// Waits x seconds in one-second steps, destroys t, then waits x/2 more before destroying t2.
+    /// </summary>
+    public IEnumerator CleanUp(Transform t, Transform t2, int x)
+    {
+        for(int i = 0; i < x; i++)
+        {
+            yield return new WaitForSeconds(1);
+        }
+        Destroy(t.gameObject);
+        for (int i = 0; i < x/2; i++)
+        {
+            yield return new WaitForSeconds(1);
+        }
+        Destroy(t2.gameObject);
+    }
+}

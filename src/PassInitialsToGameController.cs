@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PassInitialsToGameController : MonoBehaviour
+{
+    InputField text;
+    Text visibleText;
+
+    public Text ScoreText;
+
+    private void Awake()
+    {
+        text = GetComponent<InputField>();
+        visibleText = GetComponent<Text>();
+    }
+
+    private void Update()
+    {
+        // The text must always be numeric, or int.Parse throws every frame.
+        if(int.Parse(ScoreText.text) == GameController.controller.currentScore)
+        {
+            visibleText.supportRichText = false;
+            visibleText.text = "-TAP HERE-";
+            text.enabled = true;
+        }
+    }
+
+    public void SaveTextToScore(string t)
+    {
+        Debug.Log("Passing Info TO Gamecontroller");
+        // Sends the input field's text; the argument t is not used.
+        GameController.controller.SubmitScoreToHighScores(text.text);
+    }
+}
