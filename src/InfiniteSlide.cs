@@ -102,9 +102,7 @@ public class Biome
 
                     if (gO.Count > 0)
                     {
-                        // The int Random.Range excludes its maximum, so the last item in gO is
-                        // never chosen unless it is the only one.
-                        GameObject temp3 = Object.Instantiate(gO[Random.Range(0, gO.Count - 1)], slide.currentPos + slide.distance, Quaternion.identity);
+                        GameObject temp3 = Object.Instantiate(gO[Random.Range(0, gO.Count)], slide.currentPos + slide.distance, Quaternion.identity);
                         temp3.transform.SetParent(folder.transform);
                         slide.currentPos += slide.distance;
 

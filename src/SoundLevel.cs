@@ -46,9 +46,6 @@ public class SoundLevel : MonoBehaviour
     public void SoundDisabled()
     {
         AudioListener.volume = 0f;
-        // Disabling overwrites the saved level with 0, so re-enabling later restores silence
-        // rather than the old level.
-        PlayerPrefs.SetFloat("VolumeLevel", 0f);
         PlayerPrefs.SetInt("VolumeON", 1);
         soundSlider.interactable = false;
     }

@@ -117,6 +117,7 @@ public class JobTests : GameTest
         Assert.Equal(0f, AudioListener.volume);
         Do("click SoundOn");
         Assert.True(Find<SoundLevel>().soundSlider.interactable);
+        Assert.Equal(0.4f, AudioListener.volume);
     }
 
     [Fact]

@@ -74,6 +74,7 @@ public class RuleTests : GameTest
         Assert.Equal(new[] { "Meadow 0" }, Build(2));
         Assert.Equal(new[] { "Caves 0", "Meadow 0" }, Build(4));
         Assert.Equal(new[] { "Gauntlet 0", "Meadow 0" }, Build(9));
+        Assert.Contains(Engine.Objects.Where(g => g.name == "Meadow 0"), g => Children(g)[1].name == "Checkpoint");
         GameObject series = Engine.Objects.Last(g => g.name == "Gauntlet 0");
         Assert.Equal(new[] { "Flat", "Spikes", "Flat", "Coin Ring", "Flat" }, Children(series).Select(t => t.name).Where(n => n != "Generator"));
     }
