@@ -158,6 +158,11 @@ public static class Program
         }
         parts.Add("volume " + AudioListener.volume.ToString("0.00", CultureInfo.InvariantCulture));
         parts.Add("quality " + QualitySettings.GetQualityLevel());
+        ScoreRowController[] rows = Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<ScoreRowController>()).Where(r => r != null).ToArray();
+        if (rows.Length > 0)
+        {
+            parts.Add("table " + string.Join(", ", rows.Select(r => r.GetComponent<Text>().text + " " + r.ScoreField.text + " " + r.InitialsField.text)));
+        }
         SlidingPlayer player = SlidingPlayer.player;
         if (GameController.controller != null && player != null)
         {

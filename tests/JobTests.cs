@@ -105,8 +105,8 @@ public class JobTests : GameTest
         Do("wait 3.5", "click Sound", "wait 1");
         Assert.Equal(0.7f, Find<SoundLevel>().soundSlider.value);
         Do("click Volume 0.4");
-        Start("MainMenu");
-        Do("click Sound", "wait 1");
+        Start("Intro");
+        Do("wait 3.5", "click Sound", "wait 1");
         Assert.Equal(0.4f, Find<SoundLevel>().soundSlider.value);
         Assert.Equal(0.4f, AudioListener.volume);
         Do("click SoundOff");

@@ -132,11 +132,12 @@ namespace UnityEngine
                 }
                 CallAll("LateUpdate");
             }
-            foreach (GameObject g in doomed.ToArray())
+            while (doomed.Count > 0)
             {
+                GameObject g = doomed[0];
+                doomed.RemoveAt(0);
                 Kill(g);
             }
-            doomed.Clear();
             if (pendingScene != null)
             {
                 ApplyLoad();
@@ -169,9 +170,9 @@ namespace UnityEngine
             return objects.Where(g => !g.destroyed && g.activeInHierarchy && InScene(g)).ToList();
         }
 
-        static List<MonoBehaviour> Behaviours(bool started)
+        static List<MonoBehaviour> Behaviours(bool startedOnly)
         {
-            return Live().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(mb => mb.enabled && (mb.started || !started)).ToList();
+            return Live().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(mb => mb.enabled && (mb.started || !startedOnly)).ToList();
         }
 
         static void CallAll(string method)

@@ -27,14 +27,7 @@ namespace UnityEngine.UI
         public string text
         {
             get => current;
-            set
-            {
-                if (current != value)
-                {
-                    current = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Change(ref current, value);
         }
     }
 
@@ -47,14 +40,7 @@ namespace UnityEngine.UI
         public float value
         {
             get => current;
-            set
-            {
-                if (current != value)
-                {
-                    current = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
+            set => onValueChanged.Change(ref current, value);
         }
     }
 }
@@ -82,6 +68,16 @@ namespace UnityEngine.Events
             foreach (UnityAction<T0> call in listeners.ToArray())
             {
                 call(arg0);
+            }
+        }
+
+        /// <summary>Sets a control's value and raises the event when the value changes.</summary>
+        internal void Change(ref T0 current, T0 value)
+        {
+            if (!EqualityComparer<T0>.Default.Equals(current, value))
+            {
+                current = value;
+                Invoke(value);
             }
         }
 
