@@ -161,7 +161,7 @@ public static class Program
         ScoreRowController[] rows = Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<ScoreRowController>()).Where(r => r != null).ToArray();
         if (rows.Length > 0)
         {
-            parts.Add("table " + string.Join(", ", rows.Select(r => r.GetComponent<Text>().text + " " + r.ScoreField.text + " " + r.InitialsField.text)));
+            parts.Add("table " + string.Join(", ", rows.Select(r => r.GetComponent<Text>().text + " " + r.ScoreField.text + " " + (r.InitialInputField.text != "" ? r.InitialInputField.text : r.InitialsField.text))));
         }
         SlidingPlayer player = SlidingPlayer.player;
         if (GameController.controller != null && player != null)

@@ -152,8 +152,8 @@ public static class Scenes
         GameObject rock = Piece("Falling Rock");
         GameObject stone = Make("Rock", rock, 0, 24);
         Box(stone, 1, 1, true).AddComponent<DamageField>().Damage = 1;
-        stone.AddComponent<MovingObstacle>().dir = new Vector2(0, -2);
-        Box(Make("Cleaner", rock, 0, -3), 2, 1, true).AddComponent<Cleaner>();
+        stone.AddComponent<MovingObstacle>().dir = new Vector2(0, -3);
+        Box(Make("Cleaner", rock, 0, -20), 2, 1, true).AddComponent<Cleaner>();
         GameObject bird = Piece("Bird");
         GameObject flyer = Make("Flyer", bird, 0, 9);
         BasicMovement flight = flyer.AddComponent<BasicMovement>();
@@ -178,8 +178,8 @@ public static class Scenes
         post.AddComponent<PlaySoundOnTrigger>();
         slide.Biomes = new[]
         {
-            new Biome { name = "Meadow", parts = new[] { Part(flat, 0), Part(Coins("Coin Line", coins, CoinController.SpawnMode.line), 20), Part(spikes, 40), Part(Coins("Coin Curve", coins, CoinController.SpawnMode.curve), 50), Part(sign, 60) }, Entrance = gate, Exit = ramp, background = tree, backgroundDistance = new Vector3(8, 0, 0), backgroundOffset = new Vector3(0, 6, 2) },
-            new Biome { name = "Caves", parts = new[] { Part(flat, 0), Part(rock, 30), Part(bird, 40), Part(Coins("Coin Circle", coins, CoinController.SpawnMode.circle), 50), Part(spikes, 45) }, Entrance = gate, minDistance = 3, maxDistance = 8 },
+            new Biome { name = "Meadow", parts = new[] { Part(flat, 0), Part(Coins("Coin Line", coins, CoinController.SpawnMode.line), 0), Part(spikes, 40), Part(Coins("Coin Curve", coins, CoinController.SpawnMode.curve), 30), Part(sign, 60) }, Entrance = gate, Exit = ramp, background = tree, backgroundDistance = new Vector3(8, 0, 0), backgroundOffset = new Vector3(0, 6, 2) },
+            new Biome { name = "Caves", parts = new[] { Part(flat, 0), Part(rock, 30), Part(bird, 40), Part(Coins("Coin Circle", coins, CoinController.SpawnMode.circle), 20), Part(spikes, 45) }, Entrance = gate, minDistance = 3, maxDistance = 8 },
             new Biome { name = "Gauntlet", parts = new[] { Part(flat, 0), Part(spikes, 0), Part(flat, 0), Part(Coins("Coin Ring", coins, CoinController.SpawnMode.circle), 0), Part(flat, 0) }, minDistance = 5, fixedSeries = true },
         };
     }

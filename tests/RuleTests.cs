@@ -49,9 +49,9 @@ public class RuleTests : GameTest
         Assert.True(Children(Children(sign)[1].gameObject)[0].gameObject.activeSelf);
         Assert.Equal("Wave", Children(sign)[1].GetComponent<Animator>().state);
         Assert.True(Played("Chime"));
-        Assert.Equal(22, rock.localPosition.y, 1);
+        Assert.Equal(21, rock.localPosition.y, 1);
         Assert.Equal(-2, bird.localPosition.x, 1);
-        Engine.Run(13);
+        Engine.Run(14);
         Assert.True(rock == null);
     }
 
