@@ -53,7 +53,7 @@ public static class Scenes
         menus.optionsMenu = Make("Options Menu", hud);
         menus.optionsMenu.AddComponent<OptionController>();
         menus.soundMenu = Make("Sound Menu", hud);
-        SoundLevel sound = menus.soundMenu.AddComponent<SoundLevel>();
+        SoundLevel sound = hud.AddComponent<SoundLevel>();
         sound.soundSlider = Make("Volume Slider", menus.soundMenu).AddComponent<Slider>();
         sound.soundSlider.onValueChanged.AddListener(sound.SetVolumeLevel);
         menus.creditsMenu = Make("Credits", hud);

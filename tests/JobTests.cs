@@ -112,7 +112,6 @@ public class JobTests : GameTest
         Do("click SoundOff");
         Assert.Equal(0f, AudioListener.volume);
         Start("MainMenu");
-        Do("click Sound", "wait 1");
         Assert.False(Find<SoundLevel>().soundSlider.interactable);
         Assert.Equal(0f, AudioListener.volume);
         Do("click SoundOn");
