@@ -218,25 +218,14 @@ namespace UnityEngine
             return true;
         }
 
-        internal static bool Send(GameObject g, string name, params object[] args)
+        internal static bool Send(GameObject g, string name, bool enabledOnly, params object[] args)
         {
             bool received = false;
-            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToArray())
+            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().Where(mb => mb.enabled || !enabledOnly).ToArray())
             {
                 received |= Call(mb, name, args);
             }
             return received;
-        }
-
-        internal static void SendTrigger(GameObject g, string name, Component other)
-        {
-            foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToArray())
-            {
-                if (mb.enabled)
-                {
-                    Call(mb, name, other);
-                }
-            }
         }
 
         internal static Component Add(GameObject g, Type type)
@@ -301,7 +290,7 @@ namespace UnityEngine
         }
 
         /// <summary>Awake once and OnEnable for each enabled behaviour of the active objects under root.</summary>
-        internal static void Wake(GameObject root, bool enable)
+        internal static void Wake(GameObject root)
         {
             if (building || !InScene(root))
             {
@@ -313,7 +302,7 @@ namespace UnityEngine
                 {
                     foreach (Component c in g.components.ToArray())
                     {
-                        Wake(c, enable);
+                        Wake(c, true);
                     }
                 }
             }
@@ -350,7 +339,7 @@ namespace UnityEngine
             g.activeSelf = value;
             if (live && value)
             {
-                Wake(g, true);
+                Wake(g);
             }
         }
 

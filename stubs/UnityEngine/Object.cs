@@ -27,7 +27,7 @@ namespace UnityEngine
             GameObject copy = Engine.Clone(original as GameObject, parent);
             copy.transform.position = position;
             copy.transform.eulerAngles = rotation.eulerAngles;
-            Engine.Wake(copy, true);
+            Engine.Wake(copy);
             return copy as T;
         }
 
@@ -40,7 +40,7 @@ namespace UnityEngine
                 copy.transform.position = source.transform.position;
                 copy.transform.eulerAngles = source.transform.eulerAngles;
             }
-            Engine.Wake(copy, true);
+            Engine.Wake(copy);
             return copy as T;
         }
 
@@ -115,7 +115,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            if (!Engine.Send(this, methodName))
+            if (!Engine.Send(this, methodName, false))
             {
                 Debug.Log("SendMessage " + methodName + " has no receiver!");
             }

@@ -133,8 +133,8 @@ namespace UnityEngine
             foreach (var (a, b) in entered.Where(pair => pair.Item1.enabled && pair.Item2.enabled))
             {
                 string message = a is Collider2D ? "OnTriggerEnter2D" : "OnTriggerEnter";
-                Engine.SendTrigger(a.gameObject, message, b);
-                Engine.SendTrigger(b.gameObject, message, a);
+                Engine.Send(a.gameObject, message, true, b);
+                Engine.Send(b.gameObject, message, true, a);
             }
         }
 
