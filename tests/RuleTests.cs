@@ -56,6 +56,22 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void InTheEditorTheJumpButtonJumpsAndTheAxisSpeedsUp()
+    {
+        Start("Game");
+        Application.isEditor = true;
+        Engine.Run(2);
+        SlidingPlayer.player.SetIFrame();
+        Input.SetAxis("Horizontal", 1);
+        Engine.Run(1);
+        Assert.True(Named("Camera").GetComponent<Rigidbody2D>().velocity.x > SlidingPlayer.player.movespeed + 0.5f);
+        Input.PressButton("Jump");
+        Engine.Run(0.2f);
+        Assert.False(SlidingPlayer.player.grounded);
+        Assert.Equal("Jump", SlidingPlayer.player.GetComponent<Animator>().state);
+    }
+
+    [Fact]
     public void BiomesFollowTheLevelRangeAndAFixedSeriesKeepsItsOrder()
     {
         Start("Game");
