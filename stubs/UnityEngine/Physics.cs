@@ -79,11 +79,9 @@ namespace UnityEngine
             return (c.transform.position - extents, c.transform.position + extents);
         }
 
-        static bool Overlap(Behaviour a, Behaviour b)
+        static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
         {
-            var (aMin, aMax) = Bounds(a);
-            var (bMin, bMax) = Bounds(b);
-            return aMin.x < bMax.x && bMin.x < aMax.x && aMin.y < bMax.y && bMin.y < aMax.y && aMin.z < bMax.z && bMin.z < aMax.z;
+            return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
         }
 
         static bool Trigger(Behaviour c) => c is Collider2D flat ? flat.isTrigger : ((Collider)c).isTrigger;
@@ -101,7 +99,7 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * step);
                 foreach (Collider2D own in body.gameObject.components.OfType<Collider2D>().Where(c => body.velocity.y < 0 && c.enabled && !c.isTrigger))
                 {
-                    foreach (Behaviour other in colliders.Where(c => Solid(c) && c.gameObject != body.gameObject && Overlap(own, c)))
+                    foreach (Behaviour other in colliders.Where(c => Solid(c) && c.gameObject != body.gameObject && Overlap(Bounds(own), Bounds(c))))
                     {
                         Vector3 p = body.transform.position;
                         body.transform.position = new Vector3(p.x, Bounds(other).max.y + own.Extents.y, p.z);
@@ -111,15 +109,15 @@ namespace UnityEngine
             }
             HashSet<(Behaviour, Behaviour)> now = new HashSet<(Behaviour, Behaviour)>();
             List<(Behaviour, Behaviour)> entered = new List<(Behaviour, Behaviour)>();
-            colliders.Sort((a, b) => Bounds(a).min.x.CompareTo(Bounds(b).min.x));
-            for (int i = 0; i < colliders.Count; i++)
+            var boxes = colliders.Select(c => (collider: c, box: Bounds(c))).OrderBy(e => e.box.min.x).ToList();
+            for (int i = 0; i < boxes.Count; i++)
             {
-                Behaviour a = colliders[i];
-                for (int j = i + 1; j < colliders.Count && Bounds(colliders[j]).min.x < Bounds(a).max.x; j++)
+                var (a, aBox) = boxes[i];
+                for (int j = i + 1; j < boxes.Count && boxes[j].box.min.x < aBox.max.x; j++)
                 {
-                    Behaviour b = colliders[j];
+                    var (b, bBox) = boxes[j];
                     var pair = a.id < b.id ? (a, b) : (b, a);
-                    if ((a is Collider2D) == (b is Collider2D) && a.gameObject != b.gameObject && (Trigger(a) || Trigger(b)) && Overlap(a, b))
+                    if ((a is Collider2D) == (b is Collider2D) && a.gameObject != b.gameObject && (Trigger(a) || Trigger(b)) && Overlap(aBox, bBox))
                     {
                         now.Add(pair);
                         if (!touching.Contains(pair))
