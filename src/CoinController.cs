@@ -157,9 +157,7 @@ public class CoinController : MonoBehaviour
 
             case SpawnMode.circle:
                 Vector3 offset = transform.eulerAngles;
-                // Integer division: for n = 7 the step is 51 degrees, not 51.43, so a small gap is
-                // left in the ring.
-                float deg = 360 / n;
+                float deg = 360f / n;
                 // The transform is rotated only to read its up vector at this angle, then restored
                 // from the saved angles.
                 transform.Rotate(0f, 0f, deg * i);

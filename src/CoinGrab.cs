@@ -23,10 +23,15 @@ public class CoinGrab : MonoBehaviour
 
     /// <summary>
     /// The collider is turned off first so the same coin cannot trigger and score twice before it
-    /// is destroyed.
+    /// is destroyed; a coin whose collider is already off, as when its group's circle pulls it in
+    /// after a grab, is left alone.
     /// </summary>
     public void Magnetize(Transform t)
     {
+        if (!GetComponent<CircleCollider2D>().enabled)
+        {
+            return;
+        }
         GetComponent<CircleCollider2D>().enabled = false;
         source.Play();
 

@@ -6,7 +6,7 @@ public class DamageField : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.tag == "Player")
+        if (other.tag == "Player" && enabled)
         {
             // Disabling the component comes before the damage is dealt.
             enabled = false;

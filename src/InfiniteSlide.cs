@@ -50,8 +50,7 @@ public class Biome
                     temp.transform.SetParent(folder.transform);
                     slide.currentPos += slide.distance;
 
-                    // Always true for i == 0; when there is a background the cursor advances two
-                    // steps here, not one.
+                    // Always true for i == 0.
                     if (i % 1 == 0)
                     {
                         if (background != null)
@@ -60,7 +59,6 @@ public class Biome
                             back.transform.SetParent(bgfolder.transform);
                             back.transform.eulerAngles = backgroundRotation;
                             back.transform.position = slide.backgroundPos + backgroundOffset + Vector3.up * -backgroundOffset.z;
-                            slide.backgroundPos += backgroundDistance;
                         }
                         slide.backgroundPos += backgroundDistance;
                     }
@@ -81,7 +79,6 @@ public class Biome
                             back.transform.SetParent(bgfolder.transform);
                             back.transform.eulerAngles = backgroundRotation;
                             back.transform.position = slide.backgroundPos + backgroundOffset + Vector3.up * -backgroundOffset.z;
-                            slide.backgroundPos += backgroundDistance;
                         }
                         slide.backgroundPos += backgroundDistance;
                     }
@@ -90,8 +87,7 @@ public class Biome
                 {
                     float rng = Random.Range(0f, 100f);
 
-                    // Parts are added to gO and the list is never cleared, so earlier picks in the
-                    // same call stay in the pool and weigh them more heavily.
+                    gO.Clear();
                     foreach (SlidePart part in parts)
                     {
                         if (rng > part.spawnRarity)
@@ -257,8 +253,8 @@ public class InfiniteSlide : MonoBehaviour
 
         if(possibleBiomes.Count > 0)
         {
-            // Fixed series always use all their parts; other biomes are drawn again at random and
-            // given the length l.
+            // Fixed series always use all their parts; otherwise a biome is drawn again at random
+            // and, unless that one is a fixed series, given the length l.
             Biome bRandFixed = possibleBiomes[Random.Range(0, possibleBiomes.Count)];
 
             if(bRandFixed.fixedSeries)
@@ -266,7 +262,8 @@ public class InfiniteSlide : MonoBehaviour
                 bRandFixed.GenerateSlide(bRandFixed.parts.Length, this);
             } else
             {
-                possibleBiomes[Random.Range(0, possibleBiomes.Count)].GenerateSlide(l, this);
+                Biome bRand = possibleBiomes[Random.Range(0, possibleBiomes.Count)];
+                bRand.GenerateSlide(bRand.fixedSeries ? bRand.parts.Length : l, this);
             }
         }
 

@@ -12,7 +12,7 @@ public class SlideGenerator : MonoBehaviour
     /// <param name="collision"></param>
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.tag == "Player")
+        if (collision.tag == "Player" && enabled)
         {
             //Speed up every so often
             if (InfiniteSlide.slide.level >= 7)

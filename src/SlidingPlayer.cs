@@ -185,9 +185,7 @@ public class SlidingPlayer : MonoBehaviour
             // Jumping halves any built-up acceleration.
             acceleration /= 2;
             grounded = false;
-            // Horizontal part multiplies movespeed by acceleration, so with zero acceleration the
-            // jump starts with no forward speed until the next physics step resets it.
-            body.velocity = Vector2.up * jumpForce.y + Vector2.right * movespeed * acceleration;
+            body.velocity = Vector2.up * jumpForce.y + Vector2.right * (movespeed + acceleration);
             currTime = afterJumpForceTime;
         }
         if (jumpHeld)

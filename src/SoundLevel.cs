@@ -11,10 +11,11 @@ public class SoundLevel : MonoBehaviour
     public void Awake()
     {
 
-        // A VolumeON of 0, which is also the result when the key was never saved, means sound on.
+        // A VolumeON of 0, which is also the result when the key was never saved, means sound on,
+        // at the first launch's level of 0.7 when no level was saved either.
         if (PlayerPrefs.GetInt("VolumeON") == 0)
         {
-            AudioListener.volume = PlayerPrefs.GetFloat("VolumeLevel");
+            AudioListener.volume = PlayerPrefs.GetFloat("VolumeLevel", 0.7f);
             soundSlider.value = AudioListener.volume;
             soundSlider.interactable = true;
         }
@@ -37,7 +38,7 @@ public class SoundLevel : MonoBehaviour
 
     public void SoundEnabled()
     {
-        soundSlider.value = (PlayerPrefs.GetFloat("VolumeLevel"));
+        soundSlider.value = (PlayerPrefs.GetFloat("VolumeLevel", 0.7f));
         AudioListener.volume = soundSlider.value;
         PlayerPrefs.SetInt("VolumeON", 0);
         soundSlider.interactable = true;

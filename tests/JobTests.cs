@@ -101,6 +101,8 @@ public class JobTests : GameTest
     [Fact]
     public void SoundSettingsShowSaveMuteAndLastToTheNextStart()
     {
+        Start("MainMenu");
+        Assert.Equal(0.7f, AudioListener.volume);
         Start("Intro");
         Do("wait 3.5", "click Sound", "wait 1");
         Assert.Equal(0.7f, Find<SoundLevel>().soundSlider.value);

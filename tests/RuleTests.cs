@@ -91,8 +91,7 @@ public class RuleTests : GameTest
         Assert.Equal(new[] { "Caves 0", "Meadow 0" }, Build(4));
         Assert.Equal(new[] { "Gauntlet 0", "Meadow 0" }, Build(9));
         Assert.Contains(Engine.Objects.Where(g => g.name == "Meadow 0"), g => Children(g)[1].name == "Checkpoint");
-        GameObject series = Engine.Objects.Last(g => g.name == "Gauntlet 0");
-        Assert.Equal(new[] { "Flat", "Spikes", "Flat", "Coin Ring", "Flat" }, Children(series).Select(t => t.name).Where(n => n != "Generator"));
+        Assert.All(Engine.Objects.Where(g => g.name == "Gauntlet 0"), series => Assert.Equal(new[] { "Flat", "Spikes", "Flat", "Coin Ring", "Flat" }, Children(series).Select(t => t.name).Where(n => n != "Generator")));
     }
 
     [Fact]

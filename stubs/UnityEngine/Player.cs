@@ -152,7 +152,7 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key) => Current.Ints.TryGetValue(key, out int value) ? value : 0;
-        public static float GetFloat(string key) => Current.Floats.TryGetValue(key, out float value) ? value : 0;
+        public static float GetFloat(string key, float defaultValue = 0) => Current.Floats.TryGetValue(key, out float value) ? value : defaultValue;
 
         public static void SetInt(string key, int value)
         {
