@@ -28,9 +28,9 @@ public class Biome
     /// </summary>
     public void GenerateSlide(int l, InfiniteSlide slide)
     {
-        List<GameObject> gO = new List<GameObject>();
+        List<GameObject> candidates = new List<GameObject>();
 
-        bool genFirstEnemy = false;
+        bool generatorPlaced = false;
 
         GameObject folder = new GameObject();
         GameObject bgfolder = new GameObject();
@@ -46,8 +46,8 @@ public class Biome
                 //Spawn Start
                 if (i == 0 && Entrance != null)
                 {
-                    GameObject temp = Object.Instantiate(Entrance, slide.currentPos + slide.distance, Quaternion.identity);
-                    temp.transform.SetParent(folder.transform);
+                    GameObject entrancePiece = Object.Instantiate(Entrance, slide.currentPos + slide.distance, Quaternion.identity);
+                    entrancePiece.transform.SetParent(folder.transform);
                     slide.currentPos += slide.distance;
 
                     // Always true for i == 0.
@@ -66,8 +66,8 @@ public class Biome
                 //Spawn Exit
                 else if (i == l - 1 && Exit != null)
                 {
-                    GameObject temp2 = Object.Instantiate(Exit, slide.currentPos + slide.distance, Quaternion.identity);
-                    temp2.transform.SetParent(folder.transform);
+                    GameObject exitPiece = Object.Instantiate(Exit, slide.currentPos + slide.distance, Quaternion.identity);
+                    exitPiece.transform.SetParent(folder.transform);
                     slide.currentPos += slide.distance;
 
                     // This branch only fires when l - 1 is even.
@@ -87,19 +87,19 @@ public class Biome
                 {
                     float rng = Random.Range(0f, 100f);
 
-                    gO.Clear();
+                    candidates.Clear();
                     foreach (SlidePart part in parts)
                     {
                         if (rng > part.spawnRarity)
                         {
-                            gO.Add(part.part);
+                            candidates.Add(part.part);
                         }
                     }
 
-                    if (gO.Count > 0)
+                    if (candidates.Count > 0)
                     {
-                        GameObject temp3 = Object.Instantiate(gO[Random.Range(0, gO.Count)], slide.currentPos + slide.distance, Quaternion.identity);
-                        temp3.transform.SetParent(folder.transform);
+                        GameObject piece = Object.Instantiate(candidates[Random.Range(0, candidates.Count)], slide.currentPos + slide.distance, Quaternion.identity);
+                        piece.transform.SetParent(folder.transform);
                         slide.currentPos += slide.distance;
 
                         if (i % 2 == 0)
@@ -120,11 +120,11 @@ public class Biome
 
 
                     // One generator is placed just past the middle: with l = 6, at i = 4.
-                    if (i > l/2 && !genFirstEnemy)
+                    if (i > l/2 && !generatorPlaced)
                     {
-                        GameObject temp4 = Object.Instantiate(slide.generator, slide.currentPos, Quaternion.identity);
-                        temp4.transform.SetParent(folder.transform);
-                        genFirstEnemy = true;
+                        GameObject newGenerator = Object.Instantiate(slide.generator, slide.currentPos, Quaternion.identity);
+                        newGenerator.transform.SetParent(folder.transform);
+                        generatorPlaced = true;
                     }
                 }
             }
@@ -133,14 +133,14 @@ public class Biome
         {
             // Fixed series place the parts in order and wrap back to the first once the end is
             // reached.
-            int misc = 0;
+            int partIndex = 0;
 
             for(int i = 0; i < l; i++)
             {
                 if(parts.Length > 0)
                 {
-                    GameObject temp3 = Object.Instantiate(parts[misc].part, slide.currentPos + slide.distance, Quaternion.identity);
-                    temp3.transform.SetParent(folder.transform);
+                    GameObject piece = Object.Instantiate(parts[partIndex].part, slide.currentPos + slide.distance, Quaternion.identity);
+                    piece.transform.SetParent(folder.transform);
                     slide.currentPos += slide.distance;
 
                     if (i % 2 == 0)
@@ -156,20 +156,20 @@ public class Biome
                     }
                 }
 
-                if (i > l / 2 && !genFirstEnemy)
+                if (i > l / 2 && !generatorPlaced)
                 {
-                    GameObject temp4 = Object.Instantiate(slide.generator, slide.currentPos, Quaternion.identity);
-                    temp4.transform.SetParent(folder.transform);
-                    genFirstEnemy = true;
+                    GameObject newGenerator = Object.Instantiate(slide.generator, slide.currentPos, Quaternion.identity);
+                    newGenerator.transform.SetParent(folder.transform);
+                    generatorPlaced = true;
                 }
 
-                if (misc + 1 < parts.Length)
+                if (partIndex + 1 < parts.Length)
                 {
-                    misc++;
+                    partIndex++;
                 }
                 else
                 {
-                    misc = 0;
+                    partIndex = 0;
                 }
             }
         }
