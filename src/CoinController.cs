@@ -150,19 +150,19 @@ public class CoinController : MonoBehaviour
 
             case SpawnMode.curve:
                 return transform.position + 
-                    new Vector3(0, spawnCurve.Evaluate(((float)i + 0.5f) / n) * coinDistance.y, 0) +
+                    new Vector3(0, spawnCurve.Evaluate((i + 0.5f) / n) * coinDistance.y, 0) +
                     (transform.right * i * coinDistance.x - 
                     transform.right * n * 0.5f * coinDistance.x +
                     transform.right * 1.0f) + Vector3.up;
 
             case SpawnMode.circle:
-                Vector3 offset = transform.eulerAngles;
+                Vector3 savedAngles = transform.eulerAngles;
                 float deg = 360f / n;
                 // The transform is rotated only to read its up vector at this angle, then restored
                 // from the saved angles.
                 transform.Rotate(0f, 0f, deg * i);
                 Vector3 pos = transform.position + transform.up * .75f * coinDistance.x;
-                transform.eulerAngles = offset;
+                transform.eulerAngles = savedAngles;
 
                 return pos;
         }
