@@ -103,9 +103,8 @@ public class GameController : MonoBehaviour
     public void CollectOneUp()
     {
         AudioManager.controller.PlayOneUpSound();
-        Transform t = SlidingPlayer.player.gameObject.transform;
         // The effect is parented to the player so it follows them.
-        GameObject oneUp = Instantiate(OneUp, t.transform, false);
+        Instantiate(OneUp, SlidingPlayer.player.transform, false);
         SlidingPlayer.player.Heal();
     }
 

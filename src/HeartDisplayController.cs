@@ -10,9 +10,9 @@ public class HeartDisplayController : MonoBehaviour
         // and hides them all.
         foreach(GameObject heart in hearts)
         {
-            if (heart.gameObject.activeInHierarchy == true)
+            if (heart.activeInHierarchy)
             {
-                heart.gameObject.SetActive(false);
+                heart.SetActive(false);
                 d -= 1;
                 if(d == 0)
                 {
@@ -29,9 +29,9 @@ public class HeartDisplayController : MonoBehaviour
     {
         foreach (GameObject heart in hearts)
         {
-            if (heart.gameObject.activeInHierarchy == false)
+            if (!heart.activeInHierarchy)
             {
-                heart.gameObject.SetActive(true);
+                heart.SetActive(true);
                 d -= 1;
                 if (d == 0)
                 {
