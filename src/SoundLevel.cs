@@ -38,7 +38,7 @@ public class SoundLevel : MonoBehaviour
 
     public void SoundEnabled()
     {
-        soundSlider.value = (PlayerPrefs.GetFloat("VolumeLevel", 0.7f));
+        soundSlider.value = PlayerPrefs.GetFloat("VolumeLevel", 0.7f);
         AudioListener.volume = soundSlider.value;
         PlayerPrefs.SetInt("VolumeON", 0);
         soundSlider.interactable = true;
