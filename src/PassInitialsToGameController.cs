@@ -3,14 +3,14 @@ using UnityEngine.UI;
 
 public class PassInitialsToGameController : MonoBehaviour
 {
-    InputField text;
+    InputField inputField;
     Text visibleText;
 
     public Text ScoreText;
 
     private void Awake()
     {
-        text = GetComponent<InputField>();
+        inputField = GetComponent<InputField>();
         visibleText = GetComponent<Text>();
     }
 
@@ -21,7 +21,7 @@ public class PassInitialsToGameController : MonoBehaviour
         {
             visibleText.supportRichText = false;
             visibleText.text = "-TAP HERE-";
-            text.enabled = true;
+            inputField.enabled = true;
         }
     }
 
@@ -29,6 +29,6 @@ public class PassInitialsToGameController : MonoBehaviour
     {
         Debug.Log("Passing Info TO Gamecontroller");
         // Sends the input field's text; the argument t is not used.
-        GameController.controller.SubmitScoreToHighScores(text.text);
+        GameController.controller.SubmitScoreToHighScores(inputField.text);
     }
 }
