@@ -271,19 +271,20 @@ public class InfiniteSlide : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits x seconds in one-second steps, destroys t, then waits x/2 more before destroying t2.
+    /// Waits seconds in one-second steps, destroys track, then waits seconds/2 more before destroying
+    /// background.
     /// </summary>
-    public IEnumerator CleanUp(Transform t, Transform t2, int x)
+    public IEnumerator CleanUp(Transform track, Transform background, int seconds)
     {
-        for(int i = 0; i < x; i++)
+        for(int i = 0; i < seconds; i++)
         {
             yield return new WaitForSeconds(1);
         }
-        Destroy(t.gameObject);
-        for (int i = 0; i < x/2; i++)
+        Destroy(track.gameObject);
+        for (int i = 0; i < seconds/2; i++)
         {
             yield return new WaitForSeconds(1);
         }
-        Destroy(t2.gameObject);
+        Destroy(background.gameObject);
     }
 }
